@@ -1,5 +1,3 @@
-using GALVOTIX.Communication;
-
 namespace GALVOTIX.Communication
 {
     /// <summary>
